@@ -11,6 +11,7 @@ public partial class Ball : MonoBehaviour {
     private bool destoryThisObj;
     private string tag;
     private Unit unit;
+    private Vector3 targetPos;
 
     /// <summary>
     /// Steers toward targetPos each frame until within 0.5 units, then schedules its own

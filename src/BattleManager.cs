@@ -13,6 +13,11 @@ public partial class BattleManager : Singleton<BattleManager> {
     private bool battleResult; 
     private BattleState battleState;
     private Transform cameraTsf;
+    private Vector3 cameraPos;   //相机位置
+    private Vector3 cameraRot;   //相机角度
+
+    private GameObject enemySpawnPoint;   //敌军出生点
+    private GameObject mySpawnPoint;      //我方出生点
 
     public static int levelId;   //关卡id
     private LevelDesign levelDesign;

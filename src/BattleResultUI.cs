@@ -11,6 +11,8 @@ public partial class BattleResultUI : MonoBehaviour {
     Button rewardTipBtn;  //广告回报 点击
     Text rewardTipText;  //广告回报 提示
     bool showAds;
+    GameObject rewardTipRoot;  //广告回报
+    GameObject selvilinGameItemContainer;
 
 
     SelviLinGameItem selvilinGameItem;
@@ -26,8 +28,6 @@ public partial class BattleResultUI : MonoBehaviour {
         resultText = transform.Find("bg/result").GetComponent<Text>();
         okBtn = transform.Find("bg/grid/ok btn").GetComponent<Button>();
         adBtn = transform.Find("bg/grid/ads btn").GetComponent<Button>();
-        // selvilinGameItemContainer and rewardTipRoot are declared in another part of this partial
-        // class.
         selvilinGameItemContainer = transform.Find("SelviLinGameItemContainer").gameObject;
 
         rewardTipBtn = transform.Find("RewardTip/BG/command").GetComponent<Button>();

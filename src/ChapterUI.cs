@@ -9,7 +9,7 @@ public partial class ChapterUI : MonoBehaviour
     /// </summary>
     private const int TrialLevelIdAddValue = 1000;
 
-    private ChapterType m_chapterType = ChapterType.Hero;
+    private ChapterType m_chapterType = ChapterType.Normal;
     public Camera textureCamera;
 
     public LevelDetialPanel levelDetialPanel;
@@ -22,6 +22,10 @@ public partial class ChapterUI : MonoBehaviour
     /// 节点列表
     /// </summary>
     private GridLayoutGroup grid;
+    /// <summary>
+    /// 关卡节点模板
+    /// </summary>
+    private GameObject itemPrefab;
     /// <summary>
     /// 返回按钮
     /// </summary>
@@ -77,7 +81,7 @@ public partial class ChapterUI : MonoBehaviour
             if (levelNode[i].ChapterId == chapterId)
             {
                 // 剧情关卡索引小于1000
-                if (m_chapterType == ChapterType.Hero && levelNode[i].Id < TrialLevelIdAddValue)
+                if (m_chapterType == ChapterType.Normal && levelNode[i].Id < TrialLevelIdAddValue)
                 {
                     levelDatas.Add(levelNode[i]);
                     chapterName.text = levelNode[i].ChapterName;

@@ -11,6 +11,8 @@ public partial class CuruePanel : MonoBehaviour
     public List<float> valueList = new List<float>();
     private List<CurueItem> itemList = new List<CurueItem>();
     public GridLayoutGroup grid;
+    public GameObject itemObj;
+    public Color barColor;
 
     void Start()
     {

@@ -8,6 +8,7 @@ public partial class DragMe : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
 {
     int unitId;
     int level;
+    GameObject draggingIcon;
 
     /// <summary>
     /// The object name must be a numeric unit id present in UnitLevelDic. A non-numeric name gives

@@ -42,6 +42,9 @@ public partial class GameManager : Singleton<GameManager>
 
     private OnShowLoadingPanelCallBack onShowLoadingCallBack;
 
+    //加载界面
+    public GameObject loadingPanel;
+
     public Dictionary<int, List<int>> RestrainDic
     {
         get
@@ -332,7 +335,7 @@ public partial class GameManager : Singleton<GameManager>
         }
     }
 
-    public void LoadingPanel(bool show, OnShowLoadingPanelCallBack callBack)
+    public void LoadingPanel(bool show, OnShowLoadingPanelCallBack callBack = null)
     {
         loadingPanel.SetActive(show);
 

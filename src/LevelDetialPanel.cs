@@ -30,6 +30,7 @@ public partial class LevelDetialPanel : MonoBehaviour
     private Image tagBg2;
     private Image tag2;
     private GridLayoutGroup grid;
+    private GameObject unitUIPrefab;
 
     private bool initComponent = false;
 

@@ -4,6 +4,9 @@ using UnityEngine;
 
 public partial class Mages : MonoBehaviour {
     public Transform ballSpawner;
+    public GameObject magesBall;       //发射的球
+    public GameObject animationBall;   //手中的球
+    private GameObject newBall;
     public float time1 = 0.65f;
     public float time2 = 0.25f;
     private bool shooting;

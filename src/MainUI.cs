@@ -26,6 +26,11 @@ public partial class MainUI : MonoBehaviour, IDragHandler, IPointerDownHandler, 
     public Button rightBtn;
     public Button trialBtn;
     public ChapterUI chapterPanel;
+    public GameObject[] mapObject;   //12张地图
+
+    GameObject mainCamera;
+    Vector3 startPosV3;
+    Vector3 endPosV3;
 
     bool go;
     bool back;

@@ -6,6 +6,8 @@ public partial class MessageAdsTweenUI : BasePanelUI
     public Button adsBtn;
 
     public uTools.uTweenPosition tweenPosition;
+    public Vector3 fromPos;
+    public Vector3 toPos;
 
     /// <summary>
     /// The tween starts disabled with the panel at its start point, so it moves only once enabled.

@@ -78,6 +78,7 @@ public class PoolManager : Singleton<PoolManager>
 public partial class GameObjectPool
 {
     private string m_name;
+    private List<GameObject> m_GameObjectList;
     /// <summary>
     /// Can be changed per pool through Size after creation.
     /// </summary>

@@ -10,6 +10,7 @@ public partial class SGAdsPanel : MonoBehaviour
     public RectTransform rectTransform;
     public Text rewardTipText;
     public Button rewardTipBtn;
+    public GameObject rewardTipRoot;
     //弹框
     public uTweenPosition tweenPosition;
     UnityEvent TweenFinishCallBack;

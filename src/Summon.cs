@@ -5,6 +5,7 @@ using UnityEngine;
 public partial class Summon : MonoBehaviour {
     public float time;  //x秒后出现
     public Transform[] spawnPoint;
+    public GameObject spawnEffect;   //召唤特效
 
     private Animator animator;
     private Unit unit;

@@ -9,6 +9,8 @@ public partial class UGuiImageShadow : MonoBehaviour {
 
     private Image curImage;       //当前图片
     private Image shadowImage;    //阴影图片
+    public Vector3 offset;        //阴影偏移
+    public Color shadowColor;     //阴影颜色
 
     public UGuiImageShadow()
     {

@@ -38,6 +38,8 @@ class UIAct : Act
 partial class UIActColor : UIAct
 {
     private RectTransform m_rectTransform;
+    private Color m_startColor;
+    private Color m_endColor;
     private float m_duration;
 
     public UIActColor(RectTransform _rectTransform, Color _startColor, Color _endColor, float _duration)
@@ -113,6 +115,8 @@ partial class UIActColor : UIAct
 partial class UIActPosition : UIAct
 {
     private RectTransform m_rectTransform;
+    private Vector3 m_startPosition;   //UI动作开始位置
+    private Vector3 m_endPosition;     //UI动作结束位置
     private float m_duration;        //UI动作时间
 
     public UIActPosition(RectTransform _rectTransform, Vector3 _startPosition, Vector3 _endPosition, float _duration)

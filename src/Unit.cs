@@ -61,6 +61,17 @@ public partial class Unit : MonoBehaviour
     List<Unit> enemies;
     Animator[] animators;
 
+    //血条
+    private GameObject health;
+    private GameObject healthbar;
+    //选中标志
+    private GameObject selectObj;
+    //可攻击的建筑
+    private GameObject[] buildings;
+    private GameObject targetBuilding;
+    //伤害飘字颜色
+    private Color hudColor;
+
     ParticleSystem dustEffect;
     public ParticleSystem dieEffect;
 
@@ -362,7 +373,7 @@ public partial class Unit : MonoBehaviour
             hudColor = Color.green;
             hudGuidance = bl_Guidance.LeftDown;
         }
-        else if (camp == Camp.Me)
+        else if (camp == Camp.OWN)
         {
             selectObj.SetActive(true);
             hudColor = Color.red;
@@ -635,7 +646,7 @@ public partial class Unit : MonoBehaviour
             Singleton<GameManager>.Instance.UpdateCoin(DropGold);
             Debug.Log(DropGold);
         }
-        else if (camp == Camp.Me)
+        else if (camp == Camp.OWN)
         {
         }
 
@@ -827,11 +838,11 @@ public partial class Unit : MonoBehaviour
     }
 
     /// <summary>
-    /// A camp other than Me or ENEMY leaves enemies as it was, which may be null.
+    /// A camp other than OWN or ENEMY leaves enemies as it was, which may be null.
     /// </summary>
     void GetEnemies()
     {
-        if (camp == Camp.Me)
+        if (camp == Camp.OWN)
         {
             enemies = Singleton<BattleManager>.Instance.EnemyUnitList;
         }
