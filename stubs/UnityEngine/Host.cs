@@ -463,7 +463,7 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Pointer down, begin drag, drag steps, end drag and pointer up, from the screen's centre by dx, dy.</summary>
+        /// <summary>Pointer down, begin drag, a drag step a frame, end drag and pointer up, from the screen's centre by dx, dy.</summary>
         public static string Drag(string path, float dx, float dy)
         {
             var go = Find(path);
@@ -477,6 +477,7 @@ namespace UnityEngine
                 e.delta = new Vector2(dx / steps, dy / steps);
                 e.position = e.position + e.delta;
                 Pointer<IDragHandler>(go, h => h.OnDrag(e));
+                Frame();
             }
             Pointer<IEndDragHandler>(go, h => h.OnEndDrag(e));
             Pointer<IPointerUpHandler>(go, h => h.OnPointerUp(e));
