@@ -156,6 +156,7 @@ public class BattleTests : GameTest
         Host.Run(10);
         var summoned = battle.MyUnitList.Where(u => u.UnitId == 9).Select(u => u.Level).OrderBy(l => l);
         Assert.Equal(new[] { 1, 1, 4, 4 }, summoned);
+        Assert.NotNull(Object.FindObjectOfType<PlayAudio>());
         Assert.Equal(0, Host.Exceptions);
     }
 
@@ -229,6 +230,22 @@ public class BattleTests : GameTest
         Assert.Equal("YOU LOSE", Text(UI + "BattleResultUI/bg/result"));
         Assert.Equal(59, Game.HightLevel);
         Assert.Equal(60, PlayerPrefs.GetInt("BATTLE_RESULT_GO_LEVEL_ID"));
+    }
+
+    [Fact]
+    public void OnlyAfterLevel10DoesTheResultSometimesOfferAnotherGame()
+    {
+        const string item = UI + "BattleResultUI/SelviLinGameItemContainer/SelviLinGameItem(Clone)";
+        foreach (int level in new[] { 10, 1011 })
+        {
+            Battle(level);
+            var result = Object.FindObjectOfType<BattleUI>().battleResultUI;
+            for (int i = 0; i < 10; i++) result.Show(true);
+            Host.Frame();
+            Assert.Equal(level > 1000, Host.Find(item) != null);
+        }
+        Assert.Contains(Find<SelviLinGameItem>(item).name.text, new[] { "孤山远征", "小贱出宫" });
+        Assert.Equal(1, Find<Transform>(UI + "BattleResultUI/SelviLinGameItemContainer").childCount);
     }
 
     [Fact]

@@ -212,7 +212,7 @@ public class MainTests : GameTest
         Click("Canvas/TrialBtn");
         Click(Item(1));
         Host.Run(0.6f);
-        Assert.Equal("剑士-试炼", Text(Panel + "level name"));
+        Assert.Equal("哥布林-试炼", Text(Panel + "level name"));
         Assert.Equal("满级", Text(Panel + "detial/upgrade/text"));
         Click(Panel + "detial/upgrade");
         Assert.Equal("已经满级", Text("Canvas/MessageTipUI(Clone)/root/content"));

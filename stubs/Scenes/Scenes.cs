@@ -102,6 +102,8 @@ public static partial class Scenes
         main.channelType = EChannelType.GooglePlay;
 
         var game = go.AddComponent<GameManager>();
+        // The Inspector's test mode, which a developer turns on: GAME_TEST_MODEL=1.
+        game.testModel = System.Environment.GetEnvironmentVariable("GAME_TEST_MODEL") == "1";
         var icons = new List<Sprite>();
         foreach (var unit in Resources.Load<UnitBaseAsset>("data/UnitBaseAsset").unitBaseList) icons.Add(Icon(unit.icon));
         for (int i = 1; i <= 8; i++) icons.Add(Icon("Unit_Tag_" + i));

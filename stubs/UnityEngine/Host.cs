@@ -518,7 +518,7 @@ namespace UnityEngine
                     var text = c as Text;
                     var button = c as Button;
                     var image = c as Image;
-                    if (text != null && text.enabled && text.text.Length > 0)
+                    if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
                         sb.AppendLine((path = path ?? PathOf(go)) + ": " + text.text.Replace("\n", "\\n"));
                     else if (button != null)
                         sb.AppendLine((path = path ?? PathOf(go)) + (button.enabled ? " [button]" : " [button off]"));
