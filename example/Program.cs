@@ -164,7 +164,7 @@ public static class Example
     static List<float> BarHeights(CuruePanel curve)
     {
         var heights = new List<float>();
-        foreach (Transform bar in curve.grid.transform) heights.Add(bar.GetComponent<CurueItem>().barImage.rectTransform.sizeDelta.y);
+        foreach (CurueItem bar in curve.grid.GetComponentsInChildren<CurueItem>()) heights.Add(bar.barImage.rectTransform.sizeDelta.y);
         return heights;
     }
 }
