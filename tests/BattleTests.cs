@@ -35,8 +35,6 @@ public class BattleTests : GameTest
         return battle.EnemyUnitList.Last();
     }
 
-    static string Text(string path) { return Find<Text>(path).text; }
-
     static bool RunUntil(System.Func<bool> done, float seconds)
     {
         for (float t = 0; t < seconds; t += Host.FrameTime)

@@ -39,6 +39,11 @@ public abstract class GameTest : IDisposable
         return go.GetComponent<T>();
     }
 
+    protected static string Text(string path)
+    {
+        return Find<UnityEngine.UI.Text>(path).text;
+    }
+
     protected static void Click(string path)
     {
         Assert.Null(Host.Click(path));

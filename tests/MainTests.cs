@@ -11,8 +11,6 @@ public class MainTests : GameTest
 
     static string Item(int n) { return "Canvas/ChapterUI/Scroll View/Viewport/Content/Item(Clone)" + (n > 1 ? "#" + n : ""); }
     static string Army(int id) { return Panel + "armyList/Scroll View/Viewport/Content/" + id; }
-    static string Text(string path) { return Find<Text>(path).text; }
-
     static string LastSound()
     {
         var playing = Singleton<SoundManager>.Instance.audioChannels.Where(a => a.isPlaying).ToList();

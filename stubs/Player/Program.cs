@@ -10,7 +10,8 @@ public static class Program
     public static void Main(string[] args)
     {
         Scenes.Register();
-        Host.LoadScene(args.Length > 0 ? args[0] : "Logo");
+        string error = Host.LoadScene(args.Length > 0 ? args[0] : "Logo");
+        if (error != null) Console.WriteLine(error);
         Host.Frame();
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -18,7 +19,7 @@ public static class Program
             string[] words = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
             if (words[0] == "quit") break;
-            string error = Run(words, line.Trim());
+            error = Run(words, line.Trim());
             if (error != null) Console.WriteLine(error);
         }
         Host.Quit();
@@ -52,7 +53,7 @@ public static class Program
                 Host.Run(seconds);
                 return null;
             case "load":
-                UnityEngine.SceneManagement.SceneManager.LoadScene(rest);
+                error = Host.LoadScene(rest);
                 break;
             default:
                 return Help;

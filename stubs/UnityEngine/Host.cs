@@ -414,11 +414,13 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- the host API
 
-        /// <summary>Loads a scene at once, as the end of a frame would.</summary>
-        public static void LoadScene(string name)
+        /// <summary>Loads a scene at once, as the end of a frame would; returns what went wrong, or null.</summary>
+        public static string LoadScene(string name)
         {
+            if (!s_Scenes.ContainsKey(name)) return "no scene " + name;
             SceneManagement.SceneManager.LoadScene(name);
             EndOfFrame();
+            return null;
         }
 
         /// <summary>Runs frames for that many seconds of frame time.</summary>
