@@ -19,10 +19,7 @@ public class Act
     /// </summary>
     public void BeginPlay()
     {
-        // Play runs now and again when the timer fires, so an override must tolerate a second
-        // call.
         vp_Timer.In(m_delayTime, Play, m_timer);                //通过计时器延时播放
-        Play();
     }
 
     /// <summary>
@@ -40,12 +37,10 @@ public class Act
     /// </summary>
     public virtual void Stop()
     {
-        // Cancels a delayed Play that is still pending. Nulling the handle makes later Stop calls
-        // skip this step.
+        // Cancels a delayed Play that is still pending.
         if (m_timer != null && m_timer.Active)             //如果计时器活动则进行终止，加速跳转到后面的行为
         {
             m_timer.Cancel();
-            m_timer = null;
         }
     }
 

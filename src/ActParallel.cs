@@ -7,8 +7,7 @@ using System.Collections.Generic;
 public class ActParallel : ActList
 {
     /// <summary>
-    /// This list is cleared only in Release, so after Stop or Finish it still holds earlier
-    /// children.
+    /// Emptied when a play starts and in Release.
     /// </summary>
     List<Act> m_finishChildAct = new List<Act>();//已经完成的子行为列表
 
@@ -33,6 +32,7 @@ public class ActParallel : ActList
         // The flags are reset before the children start, so a child finishing during BeginPlay is
         // not undone by the reset.
         base.Play();
+        m_finishChildAct.Clear();
 
         for (int i = 0; i < m_childAct.Count; i++)
         {

@@ -21,8 +21,7 @@ public partial class BattleResultUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Runs from Start and again on every Show, so each listener added here is added once more per
-    /// call; only rewardTipBtn clears its listeners first.
+    /// Runs from Start and again on every Show; each button clears its listeners before adding.
     /// </summary>
     void Init() {
         resultText = transform.Find("bg/result").GetComponent<Text>();
@@ -37,6 +36,7 @@ public partial class BattleResultUI : MonoBehaviour {
         rewardTipRoot.gameObject.SetActive(false);
 
 
+        okBtn.onClick.RemoveAllListeners();
         okBtn.onClick.AddListener(() => {
             Singleton<SoundManager>.Instance.PlayAudio(AudioName.UI_BUTTON.ToString(), false, 0.5f);            
             Singleton<GameManager>.Instance.LoadingPanel(true, () => {
@@ -44,6 +44,7 @@ public partial class BattleResultUI : MonoBehaviour {
             });
         });
 
+        adBtn.onClick.RemoveAllListeners();
         adBtn.onClick.AddListener(() => {
             // Resetting the flag means the next rewardTipBtn tap plays the video instead of
             // checking the result.

@@ -18,14 +18,11 @@ public class LevelUIItem : MonoBehaviour
     public Image selectImage; // 关卡选择框
 
     ChapterType curChapterType;
-    /// <summary>
-    /// Adds a click listener without clearing, so calling Init twice on one item makes a click open
-    /// the panel twice.
-    /// </summary>
     public void Init(LevelDesign data, ChapterType chapterType = ChapterType.Normal)
     {
         levelData = data;
         curChapterType = chapterType;
+        btn.onClick.RemoveAllListeners();
         btn.onClick.AddListener(() => 
         {
             Singleton<SoundManager>.Instance.PlayAudio(AudioName.UI_BUTTON.ToString(), false, 0.5f);

@@ -15,7 +15,7 @@ public partial class MessageAdsTweenUI : BasePanelUI
     public override void Init()
     {
         base.Init();
-        transform.position = fromPos;
+        transform.localPosition = fromPos;
         tweenPosition.from = fromPos;
         tweenPosition.to = toPos;
         tweenPosition.enabled = false;

@@ -149,9 +149,8 @@ public partial class GameObjectPool
             return;
         }
 
-        // Once the stored count exceeds Size, further returned objects are destroyed instead of
-        // kept.
-        if (m_GameObjectList.Count > Size)
+        // Once Size objects are stored, further returned objects are destroyed instead of kept.
+        if (m_GameObjectList.Count >= Size)
         {
             GameObject.Destroy(gameObject);
             return;

@@ -56,7 +56,8 @@ partial class UIActColor : UIAct
     public override void Play()//开始播放动画
     {
         base.Play();
-        // Each Play adds a new tween component; Release destroys only the last one added.
+        // BeginPlay's timer runs Play once, adding one tween component; playing again adds another,
+        // and Release destroys only the last one added.
         m_tweenColor = m_rectTransform.gameObject.AddComponent<uTools.uTweenColor>();
         m_tweenColor.easeType = easeType;
         m_tweenColor.loopStyle = loopStyle;

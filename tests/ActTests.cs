@@ -58,6 +58,12 @@ public class ActTests : GameTest
         Host.Run(0.7f);
         Assert.True(image.transform.localPosition == new Vector3(0, 5, 0));
         Assert.Equal(new[] { "parallel" }, done);
+
+        // A second play starts the children again and finishes again.
+        parallel.BeginPlay();
+        Host.Run(1.2f);
+        Assert.Equal(new[] { "parallel", "parallel" }, done);
+        Assert.DoesNotContain("行为正在播放中", Log.ToString());
     }
 
     [Fact]
@@ -76,7 +82,7 @@ public class ActTests : GameTest
     }
 
     [Fact]
-    public void ParallelCountsEachChildOnceAndReleaseDropsTheCallback()
+    public void ParallelCountsEachChildOnceStopCancelsADelayedPlayAndReleaseDropsTheCallback()
     {
         var parallel = new ActParallel();
         var a = new ActSerial();
@@ -93,9 +99,28 @@ public class ActTests : GameTest
         // An empty serial list finishes as soon as it plays; once released it tells no one.
         var empty = (ActSerial)Named(new ActSerial(), "empty");
         empty.BeginPlay();
+        Host.Frame();
         Assert.Equal(new[] { "parallel", "empty" }, done);
         empty.Release();
         empty.Play();
         Assert.Equal(2, done.Count);
+
+        // A delayed play waits; Stop cancels it each time, and freezes the one tween a play adds.
+        var scale = new UIActScale(image.rectTransform, 1, 2, 1f);
+        scale.SetDely(0.5f);
+        scale.BeginPlay();
+        Host.Run(0.3f);
+        scale.Stop();
+        scale.BeginPlay();
+        scale.Stop();
+        Host.Run(1f);
+        Assert.Equal(1, image.transform.localScale.x);
+        scale.SetDely(0);
+        scale.BeginPlay();
+        Host.Run(0.5f);
+        scale.Stop();
+        float stopped = image.transform.localScale.x;
+        Host.Run(1f);
+        Assert.True(stopped > 1 && stopped < 2 && image.transform.localScale.x == stopped);
     }
 }

@@ -217,6 +217,7 @@ public class BattleTests : GameTest
         Host.Run(1.1f);
         Assert.Null(Host.Find(UI + "BattleResultUI/bg/grid/ads btn"));
         Click(UI + "BattleResultUI/bg/grid/ok btn");
+        Assert.Equal(1, Playing("UI_BUTTON"));
         Host.Run(0.6f);
         Assert.Equal(1, Game.HightLevel);
         Assert.True(Find<LevelUIItem>("Canvas/ChapterUI/Scroll View/Viewport/Content/Item(Clone)#2").selectImage.enabled);

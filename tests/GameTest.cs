@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -42,6 +43,11 @@ public abstract class GameTest : IDisposable
     protected static string Text(string path)
     {
         return Find<UnityEngine.UI.Text>(path).text;
+    }
+
+    protected static int Playing(string clip)
+    {
+        return Singleton<SoundManager>.Instance.audioChannels.Count(a => a.isPlaying && a.clip.name == clip);
     }
 
     protected static void Click(string path)

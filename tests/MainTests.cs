@@ -115,6 +115,9 @@ public class MainTests : GameTest
         Assert.Equal(1000, Game.ChapterTrialHightLevel(1));
         Assert.Equal(new[] { true, false, false, false, false }, items.Select(i => i.btn.enabled));
         Assert.True(items[0].selectImage.enabled);
+        Host.Run(0.2f);
+        Click(Item(1));
+        Assert.Equal(1, Playing("UI_BUTTON"));
     }
 
     [Fact]

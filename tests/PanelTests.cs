@@ -78,7 +78,7 @@ public class PanelTests : GameTest
         {
             var ads = Panel<AdsPanel>("AdsPanel");
             ads.ShowAds();
-            Assert.True(ads.IsShow());
+            Assert.True(ads.IsShow() && ads.background.GetComponent<Image>().sprite != null);
             Host.Frame();
             while (ads.freeButtonText.text != "加群") Click(Path(ads.rightButton));
             for (int i = 0; i < clicks[0]; i++) Click(Path(ads.rightButton));
@@ -123,6 +123,9 @@ public class PanelTests : GameTest
         UI.RemovePanel("none");
         Host.Frame();
         Assert.True(other == null);
+
+        var tween = Panel<MessageAdsTweenUI>("MessageAdsTweenUI");
+        Assert.True(tween.transform.localPosition == tween.fromPos);
     }
 
     [Fact]
@@ -134,6 +137,7 @@ public class PanelTests : GameTest
         Assert.NotSame(one, UI.GetMessageBoxUI());
         one.ShowMessageOneBtn("sure?", () => calls.Add("ok"), "");
         Host.Frame();
+        Assert.Same(UI.transform, one.transform.parent);
         Assert.False(one.cancelButton.gameObject.activeSelf);
         Assert.Equal(new[] { "sure?", "确定" }, new[] { one.contentText.text, one.okText.text });
         Click(Path(one.okButton));
@@ -194,6 +198,11 @@ public class PanelTests : GameTest
         Assert.Null(Host.Drag("Canvas/DragPanel", 100, 50));
         Host.Frame();
         Assert.True(Host.Find("Canvas/DragPanel").transform.localPosition == new Vector3(100, 50, 0));
+        var target = Host.Find("Canvas/CuruePanel").transform;
+        Host.Find("Canvas/DragPanel").GetComponent<uTools.uDragObject>().target = (RectTransform)target;
+        Host.Drag("Canvas/DragPanel", 10, 0);
+        Host.Frame();
+        Assert.True(target.localPosition == new Vector3(10, 0, 0) && Host.Find("Canvas/DragPanel").transform.localPosition == new Vector3(100, 50, 0));
     }
 
     [Fact]

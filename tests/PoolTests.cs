@@ -14,7 +14,7 @@ public class PoolTests : GameTest
         Assert.Same(pool, pools.EffectControler.GetPool("spark"));
         Assert.Null(pools.EffectControler.GetPool(""));
 
-        pool.Size = 1;
+        pool.Size = 2;
         GameObject a = new GameObject("a"), b = new GameObject("b"), c = new GameObject("c");
         pool.Recycle(a);
         pool.Recycle(b);

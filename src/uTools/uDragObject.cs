@@ -42,7 +42,7 @@ namespace uTools
         {
             var pos = this.cacheTarget.localPosition;
             var newPos = pos + new Vector3(eventData.delta.x, eventData.delta.y, 0);
-            uTweenPosition.Begin(this.gameObject, pos, newPos, 0.02f);
+            uTweenPosition.Begin(this.cacheTarget.gameObject, pos, newPos, 0.02f);
         }
     }
 }

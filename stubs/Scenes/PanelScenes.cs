@@ -24,9 +24,11 @@ public static partial class Scenes
         return tip.gameObject;
     }
 
+    // The box's own RectTransform is its rootRect, which GetMessageBoxUI moves under the canvas.
     static GameObject MessageBoxUI()
     {
-        var box = Panel<MessageBoxUI>("MessageBoxUI", true, null);
+        var box = Add<MessageBoxUI>("MessageBoxUI", null);
+        box.rootRect = box.GetComponent<RectTransform>();
         box.contentText = Label(box.rootRect, "content", "");
         box.okButton = Btn(box.rootRect, "ok btn");
         box.okText = Label(box.okButton.transform, "Text", "确定");
@@ -35,9 +37,10 @@ public static partial class Scenes
         return box.gameObject;
     }
 
+    // Its root starts shown, so the background's fitter has started by the time a caller shows an ad.
     static GameObject AdsPanel()
     {
-        var ads = Panel<AdsPanel>("AdsPanel", false);
+        var ads = Panel<AdsPanel>("AdsPanel", true);
         var bg = Add<Image>("bg", ads.rootRect);
         ads.background = bg.gameObject.AddComponent<BackgroundFitter>();
         ads.leftButton = Btn(ads.rootRect, "left btn", "<");
