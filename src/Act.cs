@@ -67,7 +67,8 @@ public class Act
     /// </summary>
     public virtual void Release()
     {
-        // Release drops the callback, so after it the parent is no longer notified.
+        // Release drops the callback, so after it the parent is no longer notified, and cancels a
+        // delayed Play that is still pending.
         if (m_release)
         {
             return;
@@ -75,7 +76,7 @@ public class Act
         m_release = true;
 
         m_finishCallBack = null;
-        m_timer = null;
+        m_timer.Cancel();
         m_delayTime = 0;
     }
 

@@ -29,10 +29,11 @@ public class ActParallel : ActList
             Debug.LogError("该行为没有子行为节点");
         }
 
-        // The flags are reset before the children start, so a child finishing during BeginPlay is
-        // not undone by the reset.
+        // The flags are reset and m_playing set before the children start, so a child finishing
+        // during BeginPlay is not undone by either.
         base.Play();
         m_finishChildAct.Clear();
+        m_playing = true;
 
         for (int i = 0; i < m_childAct.Count; i++)
         {
@@ -43,8 +44,6 @@ public class ActParallel : ActList
 
             m_childAct[i].BeginPlay();
         }
-
-        m_playing = true;
 
     }
 

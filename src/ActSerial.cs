@@ -16,12 +16,13 @@ public class ActSerial : ActList
         {
             return;
         }
-        // Every fresh play starts again from the first child.
+        // Every fresh play starts again from the first child. The flags are set before it
+        // starts, so a list that finishes at once (an empty one) is not left playing.
         m_curIndex = 0;
-        PlayNextAct();
         base.Play();
 
         m_playing = true;
+        PlayNextAct();
 
     }
 

@@ -136,6 +136,7 @@ public class AdsPanelData
     public AdsPanelData(ETipType _tipType, EGameType _gameType, string _appID, string _url, string _imagePath)
     {
         this.tipType = _tipType;
+        this.gameType = _gameType;
         this.appID = _appID;
         this.url = _url;
 

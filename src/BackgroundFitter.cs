@@ -35,7 +35,8 @@ public class BackgroundFitter : MonoBehaviour
 
         if (m_uiCanvasRect == null)
         {
-            m_uiCanvasRect = GameObject.Find("UIRootCanvas").GetComponent<RectTransform>();
+            GameObject uiRootCanvas = GameObject.Find("UIRootCanvas");
+            m_uiCanvasRect = uiRootCanvas == null ? null : uiRootCanvas.GetComponent<RectTransform>();
         }
         if (m_uiCanvasRect == null)
         {

@@ -72,9 +72,10 @@ public partial class CuruePanel : MonoBehaviour
             itemObj.SetActive(false);
         GameObject obj = (GameObject)Instantiate(itemObj);
         obj.SetActive(true);
-        obj.transform.localScale = Vector3.one;
-        // Parenting to the grid lets GridLayoutGroup position the bar.
+        // Parenting to the grid lets GridLayoutGroup position the bar. The parent setter keeps
+        // world scale, so local scale is reset after it.
         obj.transform.parent = grid.transform;
+        obj.transform.localScale = Vector3.one;
 
         CurueItem item = obj.GetComponent<CurueItem>();
         item.Init(_index,_value*times, barColor);

@@ -425,6 +425,7 @@ public partial class LevelDetialPanel : MonoBehaviour
 
     private Image guideImage;
     private Button guideBtn;
+    private UnityEngine.Events.UnityAction guideStep;   //当前引导步骤的监听
     void OnCoinChange(object[] args)
     {
         goldCount.text = " : " + Singleton<GameManager>.Instance.Coin;
@@ -454,9 +455,10 @@ public partial class LevelDetialPanel : MonoBehaviour
         guideImage.rectTransform.anchoredPosition = Vector2.zero;
         // This assigns the list item's own UnityEvent object rather than copying its listeners. A
         // click on the hand runs the item's handlers, and the listener added below is added to
-        // that shared event as well.
+        // that shared event as well. The next step removes only that listener, so the item keeps
+        // its own.
         guideBtn.onClick = armyList[0].btn.onClick;
-        guideBtn.onClick.AddListener(() =>
+        guideBtn.onClick.AddListener(guideStep = () =>
         {
             Debug.LogError("step 2");
             GuideSetp2();
@@ -468,11 +470,11 @@ public partial class LevelDetialPanel : MonoBehaviour
     }
     void GuideSetp2()
     {
-        guideBtn.onClick.RemoveAllListeners();
+        guideBtn.onClick.RemoveListener(guideStep);
         guideImage.rectTransform.parent = armyList[1].icon.rectTransform;
         guideImage.rectTransform.anchoredPosition = Vector2.zero;
         guideBtn.onClick = armyList[1].btn.onClick;
-        guideBtn.onClick.AddListener(() =>
+        guideBtn.onClick.AddListener(guideStep = () =>
         {
             Debug.LogError("step 3");
             GuideSetp3();
@@ -483,11 +485,11 @@ public partial class LevelDetialPanel : MonoBehaviour
 
     void GuideSetp3()
     {
-        guideBtn.onClick.RemoveAllListeners();
+        guideBtn.onClick.RemoveListener(guideStep);
         guideImage.rectTransform.parent = armyList[2].icon.rectTransform;
         guideImage.rectTransform.anchoredPosition = Vector2.zero;
         guideBtn.onClick = armyList[2].btn.onClick;
-        guideBtn.onClick.AddListener(() =>
+        guideBtn.onClick.AddListener(guideStep = () =>
         {
             Debug.LogError("step 4");
             GuideSetp4();
@@ -497,13 +499,13 @@ public partial class LevelDetialPanel : MonoBehaviour
 
     void GuideSetp4()
     {
-        guideBtn.onClick.RemoveAllListeners();
+        guideBtn.onClick.RemoveListener(guideStep);
         guideImage.rectTransform.parent = detialBtn.GetComponent<RectTransform>();
         guideImage.rectTransform.anchoredPosition = Vector2.zero;
         // Shares the detail button's event, so the hand buys or upgrades the currently selected
         // unit.
         guideBtn.onClick = detialBtn.onClick;
-        guideBtn.onClick.AddListener(() =>
+        guideBtn.onClick.AddListener(guideStep = () =>
         {
             Debug.LogError("step 5");
             GuideStep5();
@@ -512,12 +514,12 @@ public partial class LevelDetialPanel : MonoBehaviour
     }
     void GuideStep5()
     {
-        guideBtn.onClick.RemoveAllListeners();
+        guideBtn.onClick.RemoveListener(guideStep);
         // The last step returns to the third item. Clicking it hides the guide.
         guideImage.rectTransform.parent = armyList[2].icon.rectTransform;
         guideImage.rectTransform.anchoredPosition = Vector2.zero;
         guideBtn.onClick = armyList[2].btn.onClick;
-        guideBtn.onClick.AddListener(() =>
+        guideBtn.onClick.AddListener(guideStep = () =>
         {
             guideImage.gameObject.SetActive(false);
         });

@@ -22,6 +22,7 @@ public partial class Mages : MonoBehaviour {
     // Update is called once per frame
     void Update () {
         if (!animator.GetBool("Attacking")) {
+            animationBall.SetActive(false);
             return;
         }
 

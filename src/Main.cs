@@ -54,6 +54,7 @@ public class Main : Singleton<Main>
     {
         // -1 is SleepTimeout.NeverSleep, so the screen stays on while the app runs.
         Screen.sleepTimeout = -1; //一直开启屏幕
+        SetEnterGameNumber();
         InitHKGameData();
 	}
     //--------------------------------------------------------------------

@@ -168,5 +168,7 @@ public partial class SGAdsPanel : MonoBehaviour
                 Show();
             }
         }
+        // Checks again after another 15 to 29 seconds, so a failed roll is not the last chance.
+        this.Invoke("CheckLogic", UnityEngine.Random.Range(15, 30));
     }
 }

@@ -96,14 +96,17 @@ public class ActTests : GameTest
         parallel.OnChildActFinishCallBack(b);
         Assert.Equal(new[] { "parallel" }, done);
 
-        // An empty serial list finishes as soon as it plays; once released it tells no one.
+        // An empty serial list finishes as soon as it plays, and again when played again; once
+        // released it tells no one.
         var empty = (ActSerial)Named(new ActSerial(), "empty");
         empty.BeginPlay();
         Host.Frame();
-        Assert.Equal(new[] { "parallel", "empty" }, done);
+        empty.BeginPlay();
+        Host.Frame();
+        Assert.Equal(new[] { "parallel", "empty", "empty" }, done);
         empty.Release();
         empty.Play();
-        Assert.Equal(2, done.Count);
+        Assert.Equal(3, done.Count);
 
         // A delayed play waits; Stop cancels it each time, and freezes the one tween a play adds.
         var scale = new UIActScale(image.rectTransform, 1, 2, 1f);

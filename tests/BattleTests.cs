@@ -349,6 +349,17 @@ public class BattleTests : GameTest
         Click(UI + "SGAdsPanel/adsBtn");
         Click(UI + "SGAdsPanel/RewardTip/command");
         Assert.Equal(3200, Game.Coin);
+
+        // A timed check that finds the battle not running is followed by later ones, which find it
+        // running (with no units and no spawns here, so it lasts) and slide the popup in.
+        var battle = Singleton<BattleManager>.Instance;
+        battle.BattleState = BattleState.Ready;
+        Host.Run(25);
+        Assert.Equal(720, popup.rectTransform.localPosition.x, 3);
+        battle.enabled = false;
+        foreach (Unit unit in battle.MyUnitList.Concat(battle.EnemyUnitList).ToList()) Object.Destroy(unit.gameObject);
+        battle.BattleState = BattleState.Running;
+        Assert.True(RunUntil(() => popup.rectTransform.localPosition.x < 720, 60));
     }
 
     [Fact]

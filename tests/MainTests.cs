@@ -226,6 +226,19 @@ public class MainTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("NEWBEGUIDE"));
         for (int step = 0; step < 5; step++)
         {
+            // The units the hand has passed and the bought unit's upgrade button keep their own handlers.
+            if (step == 2)
+            {
+                Click(Army(1));
+                Click(Army(2));
+                Assert.Equal("LV.1 弓手", Text(Panel + "detial/lv"));
+            }
+            if (step == 4)
+            {
+                Game.UpdateCoin(-40);
+                Click(Panel + "detial/upgrade");
+                Assert.Equal("金币不足", Text("Canvas/MessageTipUI(Clone)/root/content"));
+            }
             Assert.NotNull(Host.Find(Panel + "Guide/hand"));
             Click(Panel + "Guide/hand");
             Host.Run(0.2f);
@@ -233,7 +246,7 @@ public class MainTests : GameTest
         Assert.Null(Host.Find(Panel + "Guide"));
         Assert.Equal(new[] { 1, 2, 3 }, Game.OwnTeamDic.Values);
         Assert.Equal(1, Game.UnitLevelDic[3]);
-        Assert.Equal(50, Game.Coin);
+        Assert.Equal(10, Game.Coin);
         Assert.Equal(0, Host.Exceptions);
     }
 

@@ -203,6 +203,11 @@ public class PanelTests : GameTest
         Host.Drag("Canvas/DragPanel", 10, 0);
         Host.Frame();
         Assert.True(target.localPosition == new Vector3(10, 0, 0) && Host.Find("Canvas/DragPanel").transform.localPosition == new Vector3(100, 50, 0));
+
+        // A bar made under a scaled canvas keeps its unit local scale.
+        Host.Find("Canvas").transform.localScale = new Vector3(0.5f, 0.5f, 1);
+        curve.CreateItems(new List<float> { 1 });
+        Assert.True(curve.grid.transform.GetChild(100).localScale == Vector3.one);
     }
 
     [Fact]
