@@ -366,11 +366,11 @@ public partial class BattleManager : Singleton<BattleManager> {
         Unit unit = allUnit.GetComponent<Unit>();
         unit.UnitId = unitId;
         unit.Level = level;
-        unit.attackTag = "Enemy";
-        unit.attackBuildingTag = "Enemy Castle";
+        unit.attackTag = ConstVar.OWN_ATTACK_TAG;
+        unit.attackBuildingTag = ConstVar.OWN_ATTACK_BUILDING_TAG;
         // Own units carry the Knight tag, which enemies use as attackTag, and the reverse for
         // Enemy.
-        unit.gameObject.tag = "Knight";
+        unit.gameObject.tag = ConstVar.ENEMY_ATTACK_TAG;
         unit.camp = Camp.OWN;
         unit.Init();
         //加入到操作数组
@@ -397,9 +397,9 @@ public partial class BattleManager : Singleton<BattleManager> {
         Unit unit = allUnit.GetComponent<Unit>();
         unit.UnitId = unitId;
         unit.Level = level;
-        unit.attackTag = "Knight";
-        unit.attackBuildingTag = "Player Castle";
-        unit.gameObject.tag = "Enemy";
+        unit.attackTag = ConstVar.ENEMY_ATTACK_TAG;
+        unit.attackBuildingTag = ConstVar.ENEMY_ATTACK_BUILDING_TAG;
+        unit.gameObject.tag = ConstVar.OWN_ATTACK_TAG;
         unit.camp = Camp.ENEMY;
         unit.Init();
 

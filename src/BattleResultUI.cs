@@ -113,9 +113,9 @@ public partial class BattleResultUI : MonoBehaviour {
             // the player stays on it.
             if(BattleManager.levelId < 1000) {
                 if(BattleManager.levelId < 60) {
-                    PlayerPrefs.SetInt("BATTLE_RESULT_GO_LEVEL_ID", BattleManager.levelId + 1);
+                    PlayerPrefs.SetInt(ConstVar.BATTLE_RESULT_GO_LEVEL_ID, BattleManager.levelId + 1);
                 } else {
-                    PlayerPrefs.SetInt("BATTLE_RESULT_GO_LEVEL_ID", BattleManager.levelId);
+                    PlayerPrefs.SetInt(ConstVar.BATTLE_RESULT_GO_LEVEL_ID, BattleManager.levelId);
                 }
             } else {
                 // For ids from 1000 up, the next id is used only when it exists and shares the
@@ -124,16 +124,16 @@ public partial class BattleResultUI : MonoBehaviour {
                 LevelDesign levelDesign = Singleton<DBManager>.Instance.GetLevelDesign(BattleManager.levelId + 1);
                 // curLevelDesign is not null-checked, so the current id has to be in the database.
                 if(null != levelDesign && curLevelDesign.ChapterId == levelDesign.ChapterId) {
-                    PlayerPrefs.SetInt("BATTLE_RESULT_GO_LEVEL_ID", levelDesign.Id);
+                    PlayerPrefs.SetInt(ConstVar.BATTLE_RESULT_GO_LEVEL_ID, levelDesign.Id);
                 } else {
-                    PlayerPrefs.SetInt("BATTLE_RESULT_GO_LEVEL_ID", BattleManager.levelId);
+                    PlayerPrefs.SetInt(ConstVar.BATTLE_RESULT_GO_LEVEL_ID, BattleManager.levelId);
                 }
             }
             resultText.text = "YOU WIN";
             resultText.color = Color.green;
         } else {
             // After a loss, the same level is saved for a retry.
-            PlayerPrefs.SetInt("BATTLE_RESULT_GO_LEVEL_ID", BattleManager.levelId);
+            PlayerPrefs.SetInt(ConstVar.BATTLE_RESULT_GO_LEVEL_ID, BattleManager.levelId);
             resultText.text = "YOU LOSE";
             resultText.color = Color.red;
         }

@@ -23,8 +23,8 @@ public class BattleTest : MonoBehaviour
     {
         unit1.UnitId = id1;
         unit1.Level = level1;
-        unit1.attackTag = "Enemy";
-        unit1.attackBuildingTag = "Enemy Castle";
+        unit1.attackTag = ConstVar.OWN_ATTACK_TAG;
+        unit1.attackBuildingTag = ConstVar.OWN_ATTACK_BUILDING_TAG;
         // unit1 carries the tag "test", which unit2's attack tag "Knight" does not match.
         unit1.gameObject.tag = "test";
         unit1.camp = Camp.OWN;
@@ -33,9 +33,9 @@ public class BattleTest : MonoBehaviour
 
         unit2.UnitId = id2;
         unit2.Level = level2;
-        unit2.attackTag = "Knight";
-        unit2.attackBuildingTag = "Player Castle";
-        unit2.gameObject.tag = "Enemy";
+        unit2.attackTag = ConstVar.ENEMY_ATTACK_TAG;
+        unit2.attackBuildingTag = ConstVar.ENEMY_ATTACK_BUILDING_TAG;
+        unit2.gameObject.tag = ConstVar.OWN_ATTACK_TAG;
         unit2.camp = Camp.ENEMY;
         unit2.testModel = true;
         unit2.Init();

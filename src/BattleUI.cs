@@ -138,10 +138,10 @@ public class BattleUI : MonoBehaviour
         Singleton<BattleManager>.Instance.SetBattleStart();
         // The rules panel opens on its own only while the PlayerPrefs flag is 0, so only the first
         // battle shows it.
-        if (PlayerPrefs.GetInt("BATTLE_GUIDE", 0) == 0)
+        if (PlayerPrefs.GetInt(ConstVar.PlayerPrefss_Battle_Guide, 0) == 0)
         {
             battleRuleUI.Show();
-            PlayerPrefs.SetInt("BATTLE_GUIDE", 1);
+            PlayerPrefs.SetInt(ConstVar.PlayerPrefss_Battle_Guide, 1);
         }
     }
 

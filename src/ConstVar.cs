@@ -48,8 +48,7 @@ public class ConstVar
     public const string PlayerPrefss_Battle_Guide = "BATTLE_GUIDE";
 
     /// <summary>
-    /// These strings must equal the project's tag names exactly. BattleTest repeats the same values
-    /// as literals.
+    /// These strings must equal the project's tag names exactly.
     /// </summary>
     public const String OWN_ATTACK_TAG = "Enemy";
     public const String OWN_ATTACK_BUILDING_TAG = "Enemy Castle";

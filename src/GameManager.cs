@@ -80,7 +80,7 @@ public partial class GameManager : Singleton<GameManager>
 
         Application.targetFrameRate = 30;
 
-        PlayerPrefs.DeleteKey("BATTLE_RESULT_GO_LEVEL_ID");
+        PlayerPrefs.DeleteKey(ConstVar.BATTLE_RESULT_GO_LEVEL_ID);
 
         firstEnterMainScene = true;
     }
@@ -119,7 +119,7 @@ public partial class GameManager : Singleton<GameManager>
         for (int i = 0, max = unitBaseList.Count; i < max; i++)
         {
             int unitId = unitBaseList[i].Id;
-            int level = PlayerPrefs.GetInt(string.Format("MY_UNIT_{0}_LEVEL", unitId), 0);
+            int level = PlayerPrefs.GetInt(string.Format(ConstVar.PlayerPrefs_UNIT_LEVEL, unitId), 0);
             // A missing save entry gives level 0. Only units 1 and 2 start at level 1.
             if (level == 0)
             {
@@ -144,7 +144,7 @@ public partial class GameManager : Singleton<GameManager>
     {
         for (int i = 0; i < 3; i++)
         {
-            int id = PlayerPrefs.GetInt(string.Format("OWN_TEAM_{0}_ID", (i + 1)), 0);
+            int id = PlayerPrefs.GetInt(string.Format(ConstVar.PlayerPrefs_OWN_TEAM_LIST, (i + 1)), 0);
             ownTeamDic.Add(i + 1, id);
         }
     }
@@ -163,7 +163,7 @@ public partial class GameManager : Singleton<GameManager>
                 {
                     ownTeamDic[i + 1] = 0;
 
-                    PlayerPrefs.SetInt(string.Format("OWN_TEAM_{0}_ID", (i + 1)), 0);
+                    PlayerPrefs.SetInt(string.Format(ConstVar.PlayerPrefs_OWN_TEAM_LIST, (i + 1)), 0);
                     break;
                 }
             }
@@ -175,7 +175,7 @@ public partial class GameManager : Singleton<GameManager>
                 if (ownTeamDic[i + 1] == 0)
                 {
                     ownTeamDic[i + 1] = id;
-                    PlayerPrefs.SetInt(string.Format("OWN_TEAM_{0}_ID", (i + 1)), id);
+                    PlayerPrefs.SetInt(string.Format(ConstVar.PlayerPrefs_OWN_TEAM_LIST, (i + 1)), id);
                     break;
                 }
             }
@@ -199,7 +199,7 @@ public partial class GameManager : Singleton<GameManager>
     {
         // The level is saved even for an id missing from UnitLevelDic; the in-memory dictionary
         // only updates ids that already exist.
-        PlayerPrefs.SetInt(string.Format("MY_UNIT_{0}_LEVEL", id), level);
+        PlayerPrefs.SetInt(string.Format(ConstVar.PlayerPrefs_UNIT_LEVEL, id), level);
         if (UnitLevelDic.ContainsKey(id))
         {
             UnitLevelDic[id] = level;
@@ -218,40 +218,40 @@ public partial class GameManager : Singleton<GameManager>
         {
             // Reads storage on every get, with 200 as the starting balance, so the field only
             // mirrors the saved value.
-            coin = PlayerPrefs.GetInt("PLAYER_GOLD", 200);
+            coin = PlayerPrefs.GetInt(ConstVar.PlayerPrefs_GOLD, ConstVar.INIT_GOLD);
             return coin;
         }
         set
         {
             // Every set saves the value and raises COIN_CHANGE with the new total as args[0].
             coin = value;
-            PlayerPrefs.SetInt("PLAYER_GOLD", coin);
+            PlayerPrefs.SetInt(ConstVar.PlayerPrefs_GOLD, coin);
             Singleton<SGEventManager>.Instance.TriggerEvent(EventEnum.COIN_CHANGE, new object[] { coin });
         }
     }
 
     public int ChapterTrialHightLevel(int chapterID)
     {
-        chapterTrialHightLevel = PlayerPrefs.GetInt(string.Format("CHAPTER_{0}_TRIAL_HIGHT_LEVEL", chapterID), 0);
+        chapterTrialHightLevel = PlayerPrefs.GetInt(string.Format(ConstVar.PlayerPrefs_CHAPTER_TRIAL_HIGHT_LEVEL, chapterID), 0);
         return chapterTrialHightLevel;
     }
 
     public void SetChapterTrialHightLevel(int chapterID, int id)
     {
-        PlayerPrefs.SetInt(string.Format("CHAPTER_{0}_TRIAL_HIGHT_LEVEL", chapterID), id);
+        PlayerPrefs.SetInt(string.Format(ConstVar.PlayerPrefs_CHAPTER_TRIAL_HIGHT_LEVEL, chapterID), id);
     }
 
     public int HightLevel
     {
         get
         {
-            hightLevel = PlayerPrefs.GetInt("HIGHT_LEVEL", 0);
+            hightLevel = PlayerPrefs.GetInt(ConstVar.PlayerPrefs_HIGHT_LEVEL, 0);
             return hightLevel;
         }
         set
         {
             hightLevel = value;
-            PlayerPrefs.SetInt("HIGHT_LEVEL", hightLevel);
+            PlayerPrefs.SetInt(ConstVar.PlayerPrefs_HIGHT_LEVEL, hightLevel);
         }
     }
 

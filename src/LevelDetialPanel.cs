@@ -120,7 +120,7 @@ public partial class LevelDetialPanel : MonoBehaviour
         initComponent = true;
 
         //从数据库中读取单位信息，初始化单位兵种
-        if (PlayerPrefs.GetInt("NEWBEGUIDE", 0) != 0)
+        if (PlayerPrefs.GetInt(ConstVar.PlayerPrefss_Guide, 0) != 0)
         {
             // Runs only after the guide flag is set. On a first run the list keeps database order,
             // so the guide's fixed armyList[0], [1] and [2] point at the same units every time.
@@ -433,10 +433,10 @@ public partial class LevelDetialPanel : MonoBehaviour
 
     void Guide()
     {
-        if (PlayerPrefs.GetInt("NEWBEGUIDE", 0) == 0)
+        if (PlayerPrefs.GetInt(ConstVar.PlayerPrefss_Guide, 0) == 0)
         {
             //Guide
-            PlayerPrefs.SetInt("NEWBEGUIDE", 1);
+            PlayerPrefs.SetInt(ConstVar.PlayerPrefss_Guide, 1);
             guideImage.gameObject.SetActive(true);
             GuideStep1();
         }

@@ -90,9 +90,9 @@ public partial class MainUI : MonoBehaviour, IDragHandler, IPointerDownHandler, 
         mainCamera = Camera.main.gameObject;
         // A level id left in "BATTLE_RESULT_GO_LEVEL_ID" reopens that level's chapter; otherwise
         // the map starts on the highest open chapter.
-        if (PlayerPrefs.GetInt("BATTLE_RESULT_GO_LEVEL_ID", 0) > 0)
+        if (PlayerPrefs.GetInt(ConstVar.BATTLE_RESULT_GO_LEVEL_ID, 0) > 0)
         {
-            int lid = PlayerPrefs.GetInt("BATTLE_RESULT_GO_LEVEL_ID", 0);
+            int lid = PlayerPrefs.GetInt(ConstVar.BATTLE_RESULT_GO_LEVEL_ID, 0);
             curIndex = Singleton<DBManager>.Instance.GetLevelDesign(lid).ChapterId-1;
         }
         else
@@ -107,11 +107,11 @@ public partial class MainUI : MonoBehaviour, IDragHandler, IPointerDownHandler, 
         chapterName = transform.Find("ChapterName").GetComponent<Text>();
         SetChapterName();
 
-        if (PlayerPrefs.GetInt("BATTLE_RESULT_GO_LEVEL_ID", 0) > 0)
+        if (PlayerPrefs.GetInt(ConstVar.BATTLE_RESULT_GO_LEVEL_ID, 0) > 0)
         {
             // Ids of 1000 and above are trial levels, matching the 1000 offset used in
             // LevelUIItem.
-            if(PlayerPrefs.GetInt("BATTLE_RESULT_GO_LEVEL_ID", 0)<1000)
+            if(PlayerPrefs.GetInt(ConstVar.BATTLE_RESULT_GO_LEVEL_ID, 0)<1000)
             {
                 chapterPanel.Open(curIndex + 1, ChapterType.Normal);
             }
