@@ -62,14 +62,14 @@ public partial class GameManager : Singleton<GameManager>
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         restrainDic.Clear();
-        restrainDic.Add(1, new List<int>() { 6, 7 });
-        restrainDic.Add(2, new List<int>() { 6, 7 });
-        restrainDic.Add(3, new List<int>() { 8 });
-        restrainDic.Add(4, new List<int>() { 1, 2, 3 });
-        restrainDic.Add(5, new List<int>() { 2, 4, 6 });
-        restrainDic.Add(6, new List<int>() { 1, 2, 8 });
-        restrainDic.Add(7, new List<int>() { 2, 3, 8 });
-        restrainDic.Add(8, new List<int>() { 2, 6 });
+        restrainDic.Add(ConstVar.UNIT_TAG_SHORT_NORMAL, new List<int>() { ConstVar.UNIT_TAG_LONG_NORMAL, ConstVar.UNIT_TAG_LONG_FIRE });
+        restrainDic.Add(ConstVar.UNIT_TAG_SHORT_HEAVY, new List<int>() { ConstVar.UNIT_TAG_LONG_NORMAL, ConstVar.UNIT_TAG_LONG_FIRE });
+        restrainDic.Add(ConstVar.UNIT_TAG_MEAT, new List<int>() { ConstVar.UNIT_TAG_SPEED });
+        restrainDic.Add(ConstVar.UNIT_TAG_FLY, new List<int>() { ConstVar.UNIT_TAG_SHORT_NORMAL, ConstVar.UNIT_TAG_SHORT_HEAVY, ConstVar.UNIT_TAG_MEAT });
+        restrainDic.Add(ConstVar.UNIT_TAG_MAGIC, new List<int>() { ConstVar.UNIT_TAG_SHORT_HEAVY, ConstVar.UNIT_TAG_FLY, ConstVar.UNIT_TAG_LONG_NORMAL });
+        restrainDic.Add(ConstVar.UNIT_TAG_LONG_NORMAL, new List<int>() { ConstVar.UNIT_TAG_SHORT_NORMAL, ConstVar.UNIT_TAG_SHORT_HEAVY, ConstVar.UNIT_TAG_SPEED });
+        restrainDic.Add(ConstVar.UNIT_TAG_LONG_FIRE, new List<int>() { ConstVar.UNIT_TAG_SHORT_HEAVY, ConstVar.UNIT_TAG_MEAT, ConstVar.UNIT_TAG_SPEED });
+        restrainDic.Add(ConstVar.UNIT_TAG_SPEED, new List<int>() { ConstVar.UNIT_TAG_SHORT_HEAVY, ConstVar.UNIT_TAG_LONG_NORMAL });
 
 
 

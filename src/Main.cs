@@ -52,16 +52,15 @@ public class Main : Singleton<Main>
     //--------------------------------------------------------------------
 	void Start ()
     {
-        // -1 is SleepTimeout.NeverSleep, so the screen stays on while the app runs.
-        Screen.sleepTimeout = -1; //一直开启屏幕
+        Screen.sleepTimeout = SleepTimeout.NeverSleep; //一直开启屏幕
         SetEnterGameNumber();
         InitHKGameData();
 	}
     //--------------------------------------------------------------------
     void OnApplicationQuit()
     {
-        // -2 is SleepTimeout.SystemSetting, which gives screen sleep back to the device setting.
-        Screen.sleepTimeout = -2;
+        // Gives screen sleep back to the device setting.
+        Screen.sleepTimeout = SleepTimeout.SystemSetting;
     }
 
     //--------------------------------------------------------------------

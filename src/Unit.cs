@@ -382,22 +382,22 @@ public partial class Unit : MonoBehaviour
         // Type 1 is ground and type 2 is air. Ground melee can only pick ground targets; ground
         // ranged and air units pick both. Any other combination leaves the list empty, so the unit
         // never picks a unit target and only heads for buildings.
-        if (unitBase.Type == 1 && unitBase.SubType == 1)
+        if (unitBase.Type == ConstVar.UNIT_TYPE_GROUND && unitBase.SubType == ConstVar.UNIT_SUB_TYPE_SHORT_RANGE)
         {
             //地面近战
-            targetType.Add(1);
+            targetType.Add(ConstVar.UNIT_TYPE_GROUND);
         }
-        else if (unitBase.Type == 1 && unitBase.SubType == 2)
+        else if (unitBase.Type == ConstVar.UNIT_TYPE_GROUND && unitBase.SubType == ConstVar.UNIT_SUB_TYPE_LONG_RANGE)
         {
             //地面远程
-            targetType.Add(1);
-            targetType.Add(2);
+            targetType.Add(ConstVar.UNIT_TYPE_GROUND);
+            targetType.Add(ConstVar.UNIT_TYPE_AIR);
         }
-        else if (unitBase.Type == 2)
+        else if (unitBase.Type == ConstVar.UNIT_TYPE_AIR)
         {
             //空中远程
-            targetType.Add(1);//攻击地面单位
-            targetType.Add(2);//攻击空中单位
+            targetType.Add(ConstVar.UNIT_TYPE_GROUND);//攻击地面单位
+            targetType.Add(ConstVar.UNIT_TYPE_AIR);//攻击空中单位
         }
 
         // Creates a child object at FirePos so that whatever reads FireTsf follows the unit as it
@@ -491,7 +491,7 @@ public partial class Unit : MonoBehaviour
         {
             // Coming within 1.5 of the target building calls TriggerResult, and it calls it again
             // on every THINK frame while the unit stays there.
-            if (Vector3.Distance(targetBuilding.transform.position, this.gameObject.transform.position) < 1.5f)
+            if (Vector3.Distance(targetBuilding.transform.position, this.gameObject.transform.position) < ConstVar.WIN_DISTANCE)
             {
                 Singleton<BattleManager>.Instance.TriggerResult(this.camp);
             }
@@ -508,7 +508,7 @@ public partial class Unit : MonoBehaviour
             unitState = UnitState.ATTACK;
             agent.Stop();
         }
-        else if (targetBuilding != null && Vector3.Distance(targetBuilding.transform.position, this.gameObject.transform.position) > 1.5f)
+        else if (targetBuilding != null && Vector3.Distance(targetBuilding.transform.position, this.gameObject.transform.position) > ConstVar.WIN_DISTANCE)
         {
             unitState = UnitState.MOVE;
             agent.Resume();
@@ -545,7 +545,7 @@ public partial class Unit : MonoBehaviour
             // With no unit target, the unit walks to the building instead.
             if (targetBuilding != null)
             {
-                if (Vector3.Distance(targetBuilding.transform.position, this.gameObject.transform.position) > 1.5f)
+                if (Vector3.Distance(targetBuilding.transform.position, this.gameObject.transform.position) > ConstVar.WIN_DISTANCE)
                 {
                     if (agent.enabled)
                     {
