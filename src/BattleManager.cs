@@ -431,7 +431,7 @@ public partial class BattleManager : Singleton<BattleManager> {
     public float GetCurSpawnRate() {
         // Fraction of wait left, 1 just after a spawn down toward 0; for example 1.5 of 3 seconds
         // gives 0.5.
-        curSpawnRate = (ownCurSpawnWaitTimeDic[OwnCurSpawnIndex]*1.0f)/(ownSpawnWaitTimeDic[OwnCurSpawnIndex]*1.0f);
+        curSpawnRate = ownCurSpawnWaitTimeDic[OwnCurSpawnIndex] / ownSpawnWaitTimeDic[OwnCurSpawnIndex];
         return curSpawnRate;
     }
 

@@ -70,7 +70,7 @@ public partial class CuruePanel : MonoBehaviour
         // instantiation.
         if (itemObj.active == true)
             itemObj.SetActive(false);
-        GameObject obj = (GameObject)Instantiate(itemObj);
+        GameObject obj = Instantiate(itemObj);
         obj.SetActive(true);
         // Parenting to the grid lets GridLayoutGroup position the bar. The parent setter keeps
         // world scale, so local scale is reset after it.

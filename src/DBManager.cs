@@ -43,8 +43,7 @@ public class DBManager : Singleton<DBManager>
         {
             if (unitBaseList[i].Id == id)
             {
-                UnitBase unitBase = unitBaseList[i];
-                return unitBase;
+                return unitBaseList[i];
             }
         }
         Debug.LogWarning("GetUnitBaseById null with id : " + id);
@@ -116,64 +115,51 @@ public class DBManager : Singleton<DBManager>
 
     public float CalculationHP(int baseHp, int hpAdd, int level)
     {
-        float hp = 0;
         if (level < 1)
         {
             level = 1;
         }
         // Levels below 1 are clamped, so level 1 gives exactly baseHp. Example: base 100, add 10,
         // level 3 gives 100 + 20 + 4*0.6 = 122.4.
-        hp = baseHp + hpAdd * (level - 1) + Mathf.Pow(level - 1, 2) * 0.6f;
-        return hp;
+        return baseHp + hpAdd * (level - 1) + Mathf.Pow(level - 1, 2) * 0.6f;
     }
 
     public float CalculationAttack(int baseAttack, int attackAdd, int level)
     {
-        float attack = 0;
         if (level < 1)
         {
             level = 1;
         }
         // Example: base 10, add 2, level 3 gives 10 + 4 + 4*0.1 = 14.4.
-        attack = baseAttack + attackAdd * (level - 1) + Mathf.Pow(level - 1, 2) * 0.1f;
-        return attack;
+        return baseAttack + attackAdd * (level - 1) + Mathf.Pow(level - 1, 2) * 0.1f;
     }
     public float CalculationSpeed(int baseSpeed, int speedAdd, int level)
     {
-        float speed = baseSpeed;
         //스피드 성장 0
-        return speed;
+        return baseSpeed;
     }
     public float CalculationDefense(int baseDefense, int defenseAdd, int level)
     {
-        float defense = 0;
         // Scales by level itself, not level minus 1. Example: base 5, add 2 gives 7 at level 1 and
         // 11 at level 3.
-        defense = baseDefense + defenseAdd * level;
-        return defense;
+        return baseDefense + defenseAdd * level;
     }
 
     public float CalculationDropGold(int dropGold, int dropGoldAdd, int level)
     {
-        float gold = 0;
-
         // Level is not clamped here. Example: drop 10, add 4, level 3 gives 10 + 4*2*1.35 = 20.8.
-        gold = dropGold + dropGoldAdd * (level - 1) * 1.35f;
-
-        return gold;
+        return dropGold + dropGoldAdd * (level - 1) * 1.35f;
     }
 
     public int CalculationLevelUpCost(int levelUpCost, int levelUpCostAdd, int level)
     {
-        int cost = 0;
         if (level < 1)
         {
             level = 1;
         }
         // Truncates toward zero after the cubic term, e.g. cost 100, add 50, level 3: 100 + 100 +
         // 8*1.56 = 212.48, returned as 212.
-        cost = (int)(levelUpCost + levelUpCostAdd * (level - 1) + Mathf.Pow(level - 1, 3) * 1.56f);
-        return cost;
+        return (int)(levelUpCost + levelUpCostAdd * (level - 1) + Mathf.Pow(level - 1, 3) * 1.56f);
     }
 
 }

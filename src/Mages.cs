@@ -47,7 +47,7 @@ public partial class Mages : MonoBehaviour {
         shooting = true;
         Debug.LogError ("shoot");
         if (null != unit && unit.TargetUnit != null) {
-            newBall = Instantiate(magesBall, ballSpawner.position, ballSpawner.rotation) as GameObject;
+            newBall = Instantiate(magesBall, ballSpawner.position, ballSpawner.rotation);
             newBall.transform.localScale = ballSpawner.transform.localScale;
             newBall.GetComponent<Ball>().Fire(unit.TargetUnit.GetComponent<Unit>().FirePos,unit.TargetUnit.tag, unit);
         }

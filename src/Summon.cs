@@ -64,7 +64,7 @@ public partial class Summon : MonoBehaviour {
             // The wait grows with j, so the gaps are 0, 0.3, 0.6 seconds and so on, not a fixed
             // step.
             yield return new WaitForSeconds(j * 0.3f);
-            GameObject effect = Instantiate(spawnEffect, unit.transform.position, transform.rotation) as GameObject;
+            Instantiate(spawnEffect, unit.transform.position, transform.rotation);
             // A summon joins the summoner's side; other camps summon nothing.
             if (unit.camp == Camp.ENEMY) {
                 Singleton<BattleManager>.Instance.AddEnemy(spawnId, spawnLevel, unit.transform.position);

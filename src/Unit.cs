@@ -638,7 +638,7 @@ public partial class Unit : MonoBehaviour
     void BHDie()
     {
         Vector3 effectPos = new Vector3(transform.position.x, transform.position.y + 2, transform.position.z);
-        ParticleSystem effect = Instantiate(dieEffect, effectPos, transform.rotation);
+        Instantiate(dieEffect, effectPos, transform.rotation);
 
         // Only enemy deaths pay coins; the amount comes from DropGold, which scales with level.
         if (camp == Camp.ENEMY)
