@@ -98,12 +98,12 @@ public partial class LevelDetialPanel : MonoBehaviour
         guideImage = transform.Find("Guide").GetComponent<Image>();
         guideBtn = transform.Find("Guide/hand").GetComponent<Button>();
 
-        GameObject ownJson = transform.Find("own").gameObject;
-        GameObject enmeyJson = transform.Find("enemy").gameObject;
+        GameObject ownTeamRoot = transform.Find("own").gameObject;
+        GameObject enemyTeamRoot = transform.Find("enemy").gameObject;
 
         for (int i = 0; i < 3; i++)
         {
-            GameObject go = enmeyJson.transform.Find("item" + (i + 1)).gameObject;
+            GameObject go = enemyTeamRoot.transform.Find("item" + (i + 1)).gameObject;
             UnitUIItem ui = new UnitUIItem();
             ui.itemType = UnitUIItem.ItemType.enemyTeam;
             ui.Init(go, this);
@@ -111,7 +111,7 @@ public partial class LevelDetialPanel : MonoBehaviour
         }
         for (int i = 0; i < 3; i++)
         {
-            GameObject go = ownJson.transform.Find("item" + (i + 1)).gameObject;
+            GameObject go = ownTeamRoot.transform.Find("item" + (i + 1)).gameObject;
             UnitUIItem ui = new UnitUIItem();
             ui.itemType = UnitUIItem.ItemType.ownTeam;
             ui.Init(go, this);

@@ -88,38 +88,38 @@ public class Main : Singleton<Main>
         // Cleared first so calling this again does not duplicate entries.
         selvilinGameDataList.Clear();
 
-        SelviLinGameData pillarData = new SelviLinGameData();
-        pillarData.gameType = EGameType.WarOfHill;
-        pillarData.name = "孤山远征";
-        pillarData.introduce = "低多边形对战游戏,孤山远征,征讨恶龙！";
-        pillarData.appleId = "APPLE_APP_ID_WAR_OF_HILL";
-        pillarData.androidUrl = "https://play.google.com/store/apps/details?id=com.selvilin.safari";
+        SelviLinGameData warOfHillData = new SelviLinGameData();
+        warOfHillData.gameType = EGameType.WarOfHill;
+        warOfHillData.name = "孤山远征";
+        warOfHillData.introduce = "低多边形对战游戏,孤山远征,征讨恶龙！";
+        warOfHillData.appleId = "APPLE_APP_ID_WAR_OF_HILL";
+        warOfHillData.androidUrl = "https://play.google.com/store/apps/details?id=com.selvilin.safari";
 
-        pillarData.android_TAP_URL = "https://www.taptap.com/app/63799";
-        pillarData.android_COOL_URL = "https://www.coolapk.com/game/com.selvilin.safari";
-        pillarData.android_3839_URL = "https://www.3839.com/a/99476.htm";
+        warOfHillData.android_TAP_URL = "https://www.taptap.com/app/63799";
+        warOfHillData.android_COOL_URL = "https://www.coolapk.com/game/com.selvilin.safari";
+        warOfHillData.android_3839_URL = "https://www.3839.com/a/99476.htm";
 
         // Icon sprite name looked up by SelviLinGameItem through UIManager.
-        pillarData.iconName = "孤山远征";
-        pillarData.imagePath = string.Empty;
+        warOfHillData.iconName = "孤山远征";
+        warOfHillData.imagePath = string.Empty;
 
-        selvilinGameDataList.Add(pillarData);
+        selvilinGameDataList.Add(warOfHillData);
 
-        SelviLinGameData appleSchoolData = new SelviLinGameData();
-        appleSchoolData.gameType = EGameType.ToiletSuccess;
-        appleSchoolData.name = "小贱出宫";
-        appleSchoolData.introduce = "魔性小贱要出宫";
-        appleSchoolData.appleId = "APPLE_APP_ID_TOILET_SUCCESS";
-        appleSchoolData.androidUrl = "https://play.google.com/store/apps/details?id=com.selvilin.toilet.success";
+        SelviLinGameData toiletSuccessData = new SelviLinGameData();
+        toiletSuccessData.gameType = EGameType.ToiletSuccess;
+        toiletSuccessData.name = "小贱出宫";
+        toiletSuccessData.introduce = "魔性小贱要出宫";
+        toiletSuccessData.appleId = "APPLE_APP_ID_TOILET_SUCCESS";
+        toiletSuccessData.androidUrl = "https://play.google.com/store/apps/details?id=com.selvilin.toilet.success";
 
-        appleSchoolData.android_TAP_URL = "https://www.taptap.com/app/120318";
-        appleSchoolData.android_COOL_URL = "https://www.coolapk.com/game/com.selvilin.toilet.success";
-        appleSchoolData.android_3839_URL = "https://www.3839.com/a/98761.htm";
+        toiletSuccessData.android_TAP_URL = "https://www.taptap.com/app/120318";
+        toiletSuccessData.android_COOL_URL = "https://www.coolapk.com/game/com.selvilin.toilet.success";
+        toiletSuccessData.android_3839_URL = "https://www.3839.com/a/98761.htm";
 
-        appleSchoolData.iconName = "小贱出宫";
-        appleSchoolData.imagePath = string.Empty;
+        toiletSuccessData.iconName = "小贱出宫";
+        toiletSuccessData.imagePath = string.Empty;
 
-        selvilinGameDataList.Add(appleSchoolData);
+        selvilinGameDataList.Add(toiletSuccessData);
     }
 
     public SelviLinGameData GetRandomSelviLinGameData()

@@ -153,9 +153,9 @@ public partial class MainUI : MonoBehaviour, IDragHandler, IPointerDownHandler, 
             }
             Singleton<GameManager>.Instance.firstEnterMainScene = false;
             // Pre-increment means the saved count already includes this entry.
-            int tmp = PlayerPrefs.GetInt("enterGameCount", 0);
-            PlayerPrefs.SetInt("enterGameCount", ++tmp);
-            if (tmp > 0 && tmp < 8)
+            int enterGameCount = PlayerPrefs.GetInt("enterGameCount", 0);
+            PlayerPrefs.SetInt("enterGameCount", ++enterGameCount);
+            if (enterGameCount > 0 && enterGameCount < 8)
             {
             }
         }       
