@@ -3,11 +3,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 6 to 9 and 16: the battle, its controls, its result, the ad popup, and the BattleTest scene.
+// The battle, its controls, its result, the ad popup, and the BattleTest scene.
 public class BattleTests : GameTest
 {
     const string UI = "BattleCanvas(Clone)/";
-    static GameManager Game { get { return Singleton<GameManager>.Instance; } }
 
     // Loads the battle scene for a level with the team 1, 2, 3, as the detail panel's start button does.
     static BattleManager Battle(int level, bool firstBattle = false)

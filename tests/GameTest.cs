@@ -13,6 +13,7 @@ public abstract class GameTest : IDisposable
     protected readonly StringWriter Log = new StringWriter();
     protected readonly StringWriter Out = new StringWriter();
     readonly string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+    protected static GameManager Game { get { return Singleton<GameManager>.Instance; } }
 
     protected GameTest()
     {

@@ -3,11 +3,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1 to 5: the start, the chapter map, the level lists, the level detail with the team, the guide.
+// The start, the chapter map, the level lists, the level detail with the team, the guide.
 public class MainTests : GameTest
 {
     const string Panel = "Canvas/LevelDetialPanel/";
-    static GameManager Game { get { return Singleton<GameManager>.Instance; } }
 
     static string Item(int n) { return "Canvas/ChapterUI/Scroll View/Viewport/Content/Item(Clone)" + (n > 1 ? "#" + n : ""); }
     static string Army(int id) { return Panel + "armyList/Scroll View/Viewport/Content/" + id; }

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 11, 12 and 17: store links and cross-promotion, the panels, and the widgets.
+// Store links and cross-promotion, the panels, and the widgets.
 public class PanelTests : GameTest
 {
     static UIManager UI { get { return Singleton<UIManager>.Instance; } }
@@ -240,7 +240,7 @@ public class PanelTests : GameTest
     public void LoadingShowsATipWithItsColourEachTimeItOpens()
     {
         Load("Main");
-        var game = Singleton<GameManager>.Instance;
+        var game = Game;
         var tips = new Dictionary<string, Color>();
         for (int i = 0; i < 20; i++)
         {
